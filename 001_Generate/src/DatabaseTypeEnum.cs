@@ -1,0 +1,10 @@
+namespace Generate
+{
+    /// <summary>
+    /// Target database kinds.
+    /// </summary>
+    public enum DatabaseTypeEnum
+    {
+        MSSQL
+    }
+}

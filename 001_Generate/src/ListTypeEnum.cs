@@ -1,0 +1,11 @@
+namespace Generate
+{
+    /// <summary>
+    /// Selects which list variant is used.
+    /// </summary>
+    public enum ListTypeEnum
+    {
+        Full,
+        Testuj,
+    }
+}
