@@ -7,5 +7,6 @@ namespace Generate
     {
         Full,
         Testuj,
+        source
     }
 }

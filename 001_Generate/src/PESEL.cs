@@ -57,9 +57,9 @@ namespace Generate
         }
         private int Month(int year)
         {
-            // Two-digit years above the current year are placed in 2000-2099, where the month is
+            // Two-digit years below the current year are placed in 2000-2099, where the month is
             // stored plus 20 (21-31 here).
-            if (DateTime.Now.Year % 100 < year)
+            if (year < DateTime.Now.Year % 100)
             {
                 return r.Next(21, 32);
             }

@@ -101,9 +101,9 @@ namespace Database
                     return "TEXT";
                 case DataTypeEnum.DateTime:
                     return "DATETIME";
-                case DataTypeEnum.Double:
+                case DataTypeEnum.Decimal:
                     return "DECIMAL";
-                case DataTypeEnum.Int:
+                case DataTypeEnum.Integer:
                     return "INTEGER";
                 default:
                     return string.Empty;

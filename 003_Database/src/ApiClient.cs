@@ -16,7 +16,7 @@ namespace Database
         private ApiClient()
         {
             _client = new HttpClient();
-            _client.BaseAddress = new System.Uri("http://data-service.example/");
+            _client.BaseAddress = new System.Uri(System.Environment.GetEnvironmentVariable("DATA_SERVICE_URL") ?? "http://data-service.example/");
 
             _client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
         }

@@ -22,7 +22,9 @@ namespace Database
                 case DatabaseTypeEnum.Access:
                     return new Access(databaseName);
                 case DatabaseTypeEnum.Oracle:
-                    return new Oracle("","");
+                    if (normalLogin)
+                        return new Oracle(user, password, server, databaseName);
+                    return new Oracle(server, databaseName);
                 case DatabaseTypeEnum.MySQL:
                     return new MySQL(user, password, server, databaseName);
             }

@@ -158,9 +158,9 @@ namespace Database
                     return string.Format($"varchar({type.Item3})");
                 case DataTypeEnum.DateTime:
                     return "datetime";
-                case DataTypeEnum.Double:
+                case DataTypeEnum.Decimal:
                     return string.Format($"decimal({type.Item3})");
-                case DataTypeEnum.Int:
+                case DataTypeEnum.Integer:
                     return "int";
                 default:
                     return string.Empty;

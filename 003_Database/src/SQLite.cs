@@ -132,11 +132,11 @@ namespace Database
             {
                 case DataTypeEnum.String:
                     return "text";
-                case DataTypeEnum.Date:
+                case DataTypeEnum.DateTime:
                     return "text";
-                case DataTypeEnum.Int:
+                case DataTypeEnum.Integer:
                     return "integer";
-                case DataTypeEnum.Float:
+                case DataTypeEnum.Decimal:
                     // Item3 goes into the type text unchanged, so a value of 2 gives real(2).
                     return $"real({type.Item3})";
                 default:
