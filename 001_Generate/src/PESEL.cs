@@ -53,19 +53,19 @@ namespace Generate
         }
         private int Year()
         {
-            return r.Next(0, 99);
+            return r.Next(0, 100);
         }
         private int Month(int year)
         {
             // Two-digit years below the current year are placed in 2000-2099, where the month is
-            // stored plus 20 (21-31 here).
+            // stored plus 20 (21-32 here).
             if (year < DateTime.Now.Year % 100)
             {
-                return r.Next(21, 32);
+                return r.Next(21, 33);
             }
             else
             {
-                return r.Next(1, 12);
+                return r.Next(1, 13);
             }
         }
         private int Day(int month)
@@ -74,13 +74,13 @@ namespace Generate
             // same day limits.
             if (month == 2 || month == 22)
             {
-                return r.Next(1, 28);
+                return r.Next(1, 29);
             }
             if (month.In(new[] {4,6,9,11,24,26,29,31}))
             {
-                return r.Next(1, 30);
+                return r.Next(1, 31);
             }
-            return r.Next(1, 31);
+            return r.Next(1, 32);
         }
 
         private string AddO(int val, int precision = 2)

@@ -134,14 +134,18 @@ namespace Generate
                 {
                     var tmp = row[element].Split(',');
                     if (tmp.Length == 1)
+                    {
+                        if (tmp[0] != "NULL" && apartIntOne < tmp[0].Length)
+                            apartIntOne = tmp[0].Length;
                         continue;
+                    }
                     if (apartIntOne < tmp[0].Length)
                         apartIntOne = tmp[0].Length;
                     if (apartBadyOne < tmp[1].Length)
                         apartBadyOne = tmp[1].Length;
                 }
-                // Precision is the widest integer part plus the widest fraction part, and scale is
-                // the widest fraction part, e.g. "123,4" and "5,67" give "5,2".
+                // Precision is the widest integer part, rows without a comma included, plus the widest
+                // fraction part, and scale is the widest fraction part, e.g. "123,4" and "5,67" give "5,2".
                 return Tuple.Create(typeEnum, false, (apartIntOne + apartBadyOne).ToString() + "," + apartBadyOne.ToString(), nullable);
             }
             // Integer columns carry no precision and are marked as unquoted.
