@@ -43,7 +43,6 @@ namespace Database
 
         public double GetVersion()
         {
-            var test = _client.GetAsync("api/ListDatabase/GetVersion").Status;
             HttpResponseMessage response = _client.GetAsync("api/ListDatabase/GetVersion").Result;
             if (response.IsSuccessStatusCode)
             {
