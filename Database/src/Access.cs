@@ -33,10 +33,10 @@ namespace Database
 
         public void CreateTable(Table table) 
         {
-            string createQuery = string.Format($"CREATE TABLE {table.Name} (Id{table.Name} AUTOINCREMENT PRIMARY KEY ");
+            string createQuery = $"CREATE TABLE {table.Name} (Id{table.Name} AUTOINCREMENT PRIMARY KEY ";
 
             for (int y = 0; y < table.Columns; y++)
-                createQuery += String.Format($", {table.Head[y]} {GetType(table.TypesApostrophePrecision[y])} {Nullable(table.TypesApostrophePrecision[y])}");
+                createQuery += $", {table.Head[y]} {GetType(table.TypesApostrophePrecision[y])} {Nullable(table.TypesApostrophePrecision[y])}";
 
             createQuery += ")";
 
@@ -136,9 +136,9 @@ namespace Database
                 foreach (var constraint in table.Constraint)
                 {
                     var values = constraint.Split(';');
-                    querys.Add(string.Format($"ALTER TABLE {table.Name} ADD CONSTRAINT " +
-                                              $"{table.Name}{values[0]}{values[1]} FOREIGN KEY ({values[0]}) " +
-                                              $"REFERENCES {values[1]} (Id{values[1]})"));
+                    querys.Add($"ALTER TABLE {table.Name} ADD CONSTRAINT " +
+                                $"{table.Name}{values[0]}{values[1]} FOREIGN KEY ({values[0]}) " +
+                                $"REFERENCES {values[1]} (Id{values[1]})");
                 }
             ExecuteQuery(querys, _dbName);
         }

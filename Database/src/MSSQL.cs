@@ -74,10 +74,10 @@ namespace Database
 
         private string GetCreateTableQuery(Table table)
         {
-            string createQuery = string.Format($"CREATE TABLE {table.Name} (Id{table.Name} INTEGER PRIMARY KEY IDENTITY ");
+            string createQuery = $"CREATE TABLE {table.Name} (Id{table.Name} INTEGER PRIMARY KEY IDENTITY ";
 
             for (int y = 0; y < table.Columns; y++)
-                createQuery += string.Format($", {table.Head[y]} {GetType(table.TypesApostrophePrecision[y])} {Nullable(table.TypesApostrophePrecision[y])}");
+                createQuery += $", {table.Head[y]} {GetType(table.TypesApostrophePrecision[y])} {Nullable(table.TypesApostrophePrecision[y])}";
 
             createQuery += ")";
             return createQuery;
@@ -155,11 +155,11 @@ namespace Database
             switch (type.Item1)
             {
                 case DataTypeEnum.String:
-                    return string.Format($"varchar({type.Item3})");
+                    return $"varchar({type.Item3})";
                 case DataTypeEnum.DateTime:
                     return "datetime";
                 case DataTypeEnum.Decimal:
-                    return string.Format($"decimal({type.Item3})");
+                    return $"decimal({type.Item3})";
                 case DataTypeEnum.Integer:
                     return "int";
                 default:
@@ -207,9 +207,9 @@ namespace Database
                 foreach (var constraint in table.Constraint)
                 {
                     var values = constraint.Split(';');
-                    querys.Add(string.Format($"ALTER TABLE {table.Name} ADD CONSTRAINT " +
-                                              $"{table.Name}{values[0]}{values[1]} FOREIGN KEY ({values[0]}) " +
-                                              $"REFERENCES {values[1]} (Id{values[1]})"));
+                    querys.Add($"ALTER TABLE {table.Name} ADD CONSTRAINT " +
+                                $"{table.Name}{values[0]}{values[1]} FOREIGN KEY ({values[0]}) " +
+                                $"REFERENCES {values[1]} (Id{values[1]})");
                 }
             return querys;
         }
