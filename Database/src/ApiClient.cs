@@ -26,7 +26,7 @@ namespace Database
             HttpResponseMessage response = _client.GetAsync("api/ListDatabase?type="+(int)type).Result;
             if (response.IsSuccessStatusCode)
             {
-                return JsonConvert.DeserializeObject<IEnumerable<string>>(response.Content.ReadAsStringAsync().Result).ToList().Select(e => e.Split(';')).Select(s=> new System.Tuple<string, string>(s[0], s[1])).ToList();
+                return JsonConvert.DeserializeObject<IEnumerable<string>>(response.Content.ReadAsStringAsync().Result).Select(e => e.Split(';')).Select(s=> new System.Tuple<string, string>(s[0], s[1])).ToList();
             }
             return null;
         }
