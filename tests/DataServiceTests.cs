@@ -70,7 +70,8 @@ namespace Tests
                 "INSERT INTO Klient (Imie,Nazwisko,Data_urodzenia) VALUES ('Anna', NULL, '1990-12-31')",
                 "CREATE TABLE Zamowienie (IdZamowienie AUTOINCREMENT PRIMARY KEY , Kwota DECIMAL NOT NULL, Ilosc INTEGER NULL, IdKlient INTEGER NOT NULL)",
                 "INSERT INTO Zamowienie (Kwota,Ilosc,IdKlient) VALUES (12.5, 3, 1)",
-                "INSERT INTO Zamowienie (Kwota,Ilosc,IdKlient) VALUES (7.25, NULL, 2)"
+                "INSERT INTO Zamowienie (Kwota,Ilosc,IdKlient) VALUES (7.25, NULL, 2)",
+                "ALTER TABLE Zamowienie ADD CONSTRAINT ZamowienieIdKlientKlient FOREIGN KEY (IdKlient) REFERENCES Klient (IdKlient)"
             }, File.ReadAllLines(path));
             Assert.Throws<NotSupportedException>(() => con.GenerateFullQueryies("sklep"));
         }

@@ -53,6 +53,7 @@ namespace Database
                 CreateTable(table);
                 InsertTable(table);
             }
+            Constraint(tables);
             return true;
         }
 
